@@ -1,0 +1,4 @@
+namespace TelneBex
+{
+    public delegate void ReverbStateDelegate(bool bState);
+}

@@ -1,0 +1,16 @@
+using System.IO;
+namespace TelneBex
+{
+    class Logger
+    {
+        public static void Log(string lines)
+        {
+            StreamWriter writer = new StreamWriter(logFilePath, true);
+            writer.WriteLine(lines);
+            writer.Close();
+        }
+
+        static string logFileName = "SonicStudioApp.log";
+        static string logFilePath = Common.tempFolderPath + @"\" + logFileName;
+    }
+}
