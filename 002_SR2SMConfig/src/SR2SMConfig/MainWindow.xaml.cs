@@ -5,6 +5,8 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Controls;
 using SonicMapperProfileCOMDllLib;
+using NahimicSettingsControlLib;
+using TelneBex;
 using PellaRen.Common;
 using System.Windows.Interop;
 using System.Windows.Media;
@@ -135,6 +137,22 @@ namespace PellaRen
             this.Dispatcher.ShutdownStarted += new EventHandler(Dispatcher_ShutdownStarted);
 
             this.VersionTextBlock.Text = "V2.1.34";
+
+            // Previent que le son virtuel surround du profil courant fausse le radar
+            INSApplication defaultApplication;
+            INSProfile profile;
+            INSStore store;
+            INSSetting setting;
+            bool bVirtualSurroundOn;
+            NSControlStore._nsCtrl.OpenDefaultApplication(out defaultApplication);
+            defaultApplication.GetProfile(out profile);
+            profile.OpenStore(out store);
+            store.OpenSetting(ENahimicSetting.kSpkVirtualSurroundOn, out setting);
+            setting.GetBoolSetting(out bVirtualSurroundOn);
+            if (bVirtualSurroundOn && AppSettings.ShowVirtualSurroundWarning)
+            {
+                this.VirtualSurroundWarningPopup.Visibility = Visibility.Visible;
+            }
         }
 
         private void AddDemoApplication()

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.IO;
 using System.Diagnostics;
-using NhBaseConfig;
 using SonicMapperProfileCOMDllLib;
 using NahimicSettingsControlLib;
 using NahimicSettingsWPFControls;
@@ -31,9 +30,9 @@ namespace PellaRen
             //------- Language ---------
 
             // get the current language - launched by UILauncher application
-            ELanguage language = NhLauncher.GetCurrentLanguage();
+            TelneBex.Common.ELanguage language = TelneBex.AppSettings.CurrentLanguage;
             // set resource dictionnary according to language
-            NhBaseConfig.NhBaseConfig.SetLanguageResourceDictionary(language);
+            TelneBex.Common.SetLanguage(Resources, language);
             /*
              * Check if Config is alredy run
              */

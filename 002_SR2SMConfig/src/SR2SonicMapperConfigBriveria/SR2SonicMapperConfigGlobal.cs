@@ -1,5 +1,3 @@
-using NhBaseConfig;
-
 namespace PellaRen
 {
     public enum ESMHotKeyAction

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Globalization;
 namespace TelneBex
 {
-    class AppSettings
+    public class AppSettings
     {
         public static bool NeedToApplyCaptureDefaultValues
         {
@@ -16,6 +16,19 @@ namespace TelneBex
             get
             {
                 return readXmlData("NeedToApplyCaptureDefaultValues", true);
+            }
+        }
+
+        public static bool ShowVirtualSurroundWarning
+        {
+            set
+            {
+                writeXmlData("ShowVirtualSurroundWarning", value);
+            }
+
+            get
+            {
+                return readXmlData("ShowVirtualSurroundWarning", true);
             }
         }
 

@@ -5,7 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 
-namespace Common
+namespace PellaRen.Common
 {
     public class CObservableSortedSet<T> : ICollection<T>, INotifyCollectionChanged, INotifyPropertyChanged
         where T : INotifyPropertyChanged, IComparable

@@ -1,5 +1,4 @@
 using NahimicTools.Helpers;
-using NahimicTools.UserInterface;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -112,7 +111,7 @@ namespace PellaRen
 
 		private void Initialize()
 		{
-			_pGfxClient2 = SonicMapperDisplay.Init(AudioDevice: false);
+			_pGfxClient2 = SonicMapperDisplay.Init(bFitToClient: false);
 			int num = (int)FakeScreenImage.Height;
 			int num2 = (int)FakeScreenImage.Width;
 			int num3 = num2 * 4;
