@@ -70,8 +70,8 @@ namespace PellaRen
             // Initialise le fond de l'affichage
             HwndSource source = (HwndSource)PresentationSource.FromVisual(SonicMapperDisplayImage);
             
-            int iWidth = (int)SonicMapperDisplayImage.ActualWidth;
-            int iHeight = (int)SonicMapperDisplayImage.ActualHeight;
+            int iWidth = (int)SonicMapperDisplayBorder.ActualWidth;
+            int iHeight = (int)SonicMapperDisplayBorder.ActualHeight;
 
             SonicMapperDisplay.SetTarget(_pGfxClient, source.Handle, IntPtr.Zero, iWidth, iHeight);
 
