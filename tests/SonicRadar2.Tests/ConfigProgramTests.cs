@@ -111,6 +111,11 @@ namespace SonicRadar2.Tests
             first.MoveTo(0);
             Assert.Equal(new[] { second }, set);
             Assert.Equal(2, resets);
+
+            set.Clear();
+            second.MoveTo(5);
+            Assert.Empty(set);
+            Assert.Equal(3, resets);
         }
     }
 

@@ -38,6 +38,7 @@ namespace PellaRen
         WriteableBitmap _smDisplayImage = null;
 
         Timer _delayedSaveTimer;
+        ApplicationInfo _delayedSaveAppInfo;
 
         DispatcherTimer _updateSonicMapperDisplayTimer;
 
@@ -325,8 +326,16 @@ namespace PellaRen
 
             lock (this)
             {
+                // Une autre application attend d'etre sauvee: la sauve avant de suivre celle-ci
+                if (this._delayedSaveTimer != null && this._delayedSaveAppInfo != appInfo)
+                {
+                    this._delayedSaveTimer.Dispose();
+                    DelayedSave(this._delayedSaveAppInfo);
+                }
+
                 if (this._delayedSaveTimer == null)
                 {
+                    this._delayedSaveAppInfo = appInfo;
                     this._delayedSaveTimer = new Timer(DelayedSave, appInfo, 500, -1);
                 }
                 else

@@ -41,6 +41,7 @@ namespace PellaRen
             {
                 App.LogToFile("Another instance of this process is runing.");
                 Shutdown();
+                return;
             }
 
             /*

@@ -36,25 +36,30 @@ namespace PellaRen
         {
             try
             {
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher("\\root\\cimv2", "Select * From Win32_PnPEntity WHERE ClassGuid='{4D36E96C-E325-11CE-BFC1-08002BE10318}'");
-                if (searcher != null)
-                {
-                    foreach (ManagementObject device in searcher.Get())
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("\\root\\cimv2", "Select * From Win32_PnPEntity WHERE ClassGuid='{4D36E96C-E325-11CE-BFC1-08002BE10318}'"))
+                    if (searcher != null)
                     {
-                        string[] HardwareIDs = (string[])device.GetPropertyValue("HardwareID");
-                        for (int i = 0; i < ThemesAssociation.Count(); i++)
-                        {
-                            for (int u = 0; u < HardwareIDs.Count(); u++)
+                        using (ManagementObjectCollection devices = searcher.Get())
+                            foreach (ManagementObject device in devices)
                             {
-                                if (ThemesAssociation[i].IsAssociated(HardwareIDs[u]))
+                                string[] HardwareIDs = (string[])device.GetPropertyValue("HardwareID");
+                                device.Dispose();
+                                for (int i = 0; i < ThemesAssociation.Count(); i++)
                                 {
-                                    AlleVel.AlleVel.LoadTheme(control, ThemesAssociation[i].ThemeName);
-                                    return;
+                                    for (int u = 0; u < HardwareIDs.Count(); u++)
+                                    {
+                                        if (ThemesAssociation[i].IsAssociated(HardwareIDs[u]))
+                                        {
+                                            AlleVel.AlleVel.LoadTheme(control, ThemesAssociation[i].ThemeName);
+                                            return;
+                                        }
+                                    }
                                 }
                             }
-                        }
                     }
-                }
+
+                // No sound device matches a theme: fallback on default theme
+                AlleVel.AlleVel.LoadTheme(control, "BriveriaROG2Theme");
             }
             catch (Exception e)
             {

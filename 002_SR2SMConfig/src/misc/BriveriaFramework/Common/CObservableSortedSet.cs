@@ -63,6 +63,8 @@ namespace PellaRen.Common
 
         public void Clear()
         {
+            foreach (T item in _innerCollection)
+                item.PropertyChanged -= item_PropertyChanged;
             _innerCollection.Clear();
             if (CollectionChanged != null)
                 CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));

@@ -163,6 +163,7 @@ namespace PellaRen
 				_updateSonicMapperDisplayTimer.Stop();
 				SonicMapperDisplay.Stop(_pGfxClient2);
 				SonicMapperDisplay.Uninit(_pGfxClient2);
+				base.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
 				_isInitialized = false;
 			}
 		}

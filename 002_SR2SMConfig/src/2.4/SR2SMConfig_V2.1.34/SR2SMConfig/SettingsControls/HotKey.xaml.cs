@@ -133,6 +133,7 @@ namespace PellaRen
 				return;
 			}
 			CancelShortKeyCapture();
+			IsCapturing = true;
 			int hotKeyValue = (int)HotKeyAction;
 			ESMHotKeyAction eHotKeyAction = HotKeyAction;
 			ApplicationInfo appInfo = _appInfo;
