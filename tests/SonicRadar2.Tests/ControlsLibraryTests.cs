@@ -16,7 +16,16 @@ namespace SonicRadar2.Tests
         [Fact]
         public void CaptureDefaultsAreNeededUntilAppliedOnce()
         {
-            File.Delete(Common.tempFolderPath + @"\SonicStudioApp.pref");
+            string settingsFile = Common.tempFolderPath + @"\SonicStudioApp.pref";
+            File.Delete(settingsFile);
+            Assert.True(AppSettings.NeedToApplyCaptureDefaultValues);
+            AppSettings.NeedToApplyCaptureDefaultValues = false;
+            Assert.False(AppSettings.NeedToApplyCaptureDefaultValues);
+
+            // A value that can't be read gives the default back; a damaged file is written anew.
+            File.WriteAllText(settingsFile, "<Settings><NeedToApplyCaptureDefaultValues Value=\"unknown\" /></Settings>");
+            Assert.True(AppSettings.NeedToApplyCaptureDefaultValues);
+            File.WriteAllText(settingsFile, "<Settings><<");
             Assert.True(AppSettings.NeedToApplyCaptureDefaultValues);
             AppSettings.NeedToApplyCaptureDefaultValues = false;
             Assert.False(AppSettings.NeedToApplyCaptureDefaultValues);

@@ -229,8 +229,9 @@ namespace TelneBex
                     listItem.INSProfile.OpenStore(out store);
                     store.ExportToFile(sfd.FileName);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
             }
         }

@@ -53,19 +53,21 @@ namespace TelneBex
             {
                 try
                 {
-                    XmlTextReader reader = new XmlTextReader(settingsFilePath);
-                    reader.XmlResolver = null;
-
-                    while (reader.Read())
+                    using (XmlTextReader reader = new XmlTextReader(settingsFilePath))
                     {
-                        reader.MoveToElement();
-                        if (reader.Name.Equals(name))
+                        reader.XmlResolver = null;
+
+                        while (reader.Read())
                         {
-                            value = Parse<T>(reader.GetAttribute("Value"));
-                            break;
+                            reader.MoveToElement();
+                            if (reader.Name.Equals(name))
+                            {
+                                value = Parse<T>(reader.GetAttribute("Value"), defaultValue);
+                                break;
+                            }
                         }
+                        reader.Close();
                     }
-                    reader.Close();
                 }
                 catch (Exception )
                 {
@@ -116,7 +118,7 @@ namespace TelneBex
             }
         }
 
-        public static T Parse<T>(string value)
+        public static T Parse<T>(string value, T defaultValue = default(T))
         {
             try
             {                
@@ -130,7 +132,7 @@ namespace TelneBex
 
             }
 
-            return default(T);
+            return defaultValue;
         }
         static string settingsFileName = "SonicStudioApp.pref";
         static string settingsFilePath = Common.tempFolderPath + @"\" + settingsFileName;

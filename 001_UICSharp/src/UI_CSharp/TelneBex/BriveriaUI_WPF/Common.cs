@@ -71,24 +71,29 @@ namespace TelneBex {
             // récupération de la carte son de la carte mère
             try
             {
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher(@"\root\cimv2", "Select * From Win32_PnPEntity WHERE ClassGuid='{4D36E96C-E325-11CE-BFC1-08002BE10318}'");
-                if (searcher != null)
-                    foreach (ManagementObject queryObj in searcher.Get())
-                    {
-                        // récupération de l'id
-                        string[] hardwareId = (string[])queryObj.GetPropertyValue("HardwareID");
-                        for (int i = 0; i < ThemesAssociation.Count(); i++)
-                        {
-                            for (int j = 0; j < hardwareId.Count(); j++)
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(@"\root\cimv2", "Select * From Win32_PnPEntity WHERE ClassGuid='{4D36E96C-E325-11CE-BFC1-08002BE10318}'"))
+                    if (searcher != null)
+                        using (ManagementObjectCollection queryObjs = searcher.Get())
+                            foreach (ManagementObject queryObj in queryObjs)
                             {
-                                if (ThemesAssociation[i].IsAssociated(hardwareId[j]))
+                                // récupération de l'id
+                                string[] hardwareId = (string[])queryObj.GetPropertyValue("HardwareID");
+                                queryObj.Dispose();
+                                for (int i = 0; i < ThemesAssociation.Count(); i++)
                                 {
-                                    AlleVel.AlleVel.LoadTheme(control, ThemesAssociation[i].ThemeName);
-                                    return;
+                                    for (int j = 0; j < hardwareId.Count(); j++)
+                                    {
+                                        if (ThemesAssociation[i].IsAssociated(hardwareId[j]))
+                                        {
+                                            AlleVel.AlleVel.LoadTheme(control, ThemesAssociation[i].ThemeName);
+                                            return;
+                                        }
+                                    }
                                 }
                             }
-                        }
-                    }
+
+                // No sound device matches a theme: fallback on default theme
+                AlleVel.AlleVel.LoadTheme(control, "BriveriaROG2Theme");
             }
             catch (Exception ex)
             {
@@ -123,9 +128,9 @@ namespace TelneBex {
                 localResources.Source = uri;
                 destResources.MergedDictionaries.Add(localResources);
             }
-            catch
+            catch (Exception ex)
             {
-                
+                Logger.Log("Failed to load the resources " + uriPath + " : \n" + ex.Message);
             }
         }
 

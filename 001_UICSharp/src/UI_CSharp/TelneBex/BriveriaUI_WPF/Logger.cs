@@ -6,8 +6,14 @@ namespace TelneBex
         public static void Log(string lines)
         {
             StreamWriter writer = new StreamWriter(logFilePath, true);
-            writer.WriteLine(lines);
-            writer.Close();
+            try
+            {
+                writer.WriteLine(lines);
+            }
+            finally
+            {
+                writer.Close();
+            }
         }
 
         static string logFileName = "SonicStudioApp.log";

@@ -109,7 +109,8 @@ namespace TelneBex
 
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            _audioPlayer.Stop();
+            if (_audioPlayer != null)
+                _audioPlayer.Stop();
         }
 
         public void SetLanguage(int eLang)
