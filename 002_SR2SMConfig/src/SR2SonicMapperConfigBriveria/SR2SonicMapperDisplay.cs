@@ -56,12 +56,12 @@ namespace PellaRen
         public static extern IntPtr ApplicationDetected(IntPtr pgfxClient, string szApplicationName);
 
         [DllImport(SMDisplayDLLName, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        public static extern IntPtr CaptureShortcut(IntPtr pgfxClient, Int32 uBindActionId, out Int32 uBundoundActionId, out Int32 uKeys);
+        public static extern IntPtr CaptureShortcut(IntPtr pgfxClient, Int32 uBindActionId, out Int32 uUnboundActionId, out Int32 uKeys);
 
         [DllImport(SMDisplayDLLName, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
         public static extern IntPtr CaptureShortcutCancel(IntPtr pgfxClient);
 
         [DllImport(SMDisplayDLLName, CharSet = CharSet.Unicode, CallingConvention = CallingConvention.Cdecl)]
-        public static extern IntPtr BindShortcut(IntPtr pgfxClient, Int32 uKeys, Int32 uBindActionId, out Int32 uBundoundActionId);
+        public static extern IntPtr BindShortcut(IntPtr pgfxClient, Int32 uKeys, Int32 uBindActionId, out Int32 uUnboundActionId);
     }
 }

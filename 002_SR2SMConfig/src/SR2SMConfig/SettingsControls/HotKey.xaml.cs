@@ -28,7 +28,7 @@ namespace PellaRen
 
         public static readonly DependencyProperty IsCapturingProperty = DependencyProperty.Register("IsCapturing", typeof(bool), typeof(Hotkey));
 
-        public static readonly DependencyProperty CapturingTextProperty = DependencyProperty.Register("CapturingText", typeof(string), typeof(Hotkey), new UIPropertyMetadata((object)"Capturing..."));
+        public static readonly DependencyProperty CapturingTextProperty = DependencyProperty.Register("CapturingText", typeof(string), typeof(Hotkey), new UIPropertyMetadata("Capturing..."));
 
         public ESMHotKeyAction HotKeyAction
         {
@@ -139,7 +139,6 @@ namespace PellaRen
 			ApplicationInfo appInfo = _appInfo;
 			new Thread((ThreadStart)delegate
 			{
-				int pActionid = hotKeyValue;
 				int pActionIdUnbind = 0;
 				int pShortcut = 0;
 				Thread.Sleep(200);
@@ -149,7 +148,7 @@ namespace PellaRen
 					BindingOperations.ClearBinding(PART_KeyTextBox, TextBox.TextProperty);
 					PART_KeyTextBox.Text = CapturingText;
 				});
-				SonicMapperDisplay.CaptureShortcut(appInfo.PtrGfxClient, pActionid, out pActionIdUnbind, out pShortcut);
+				SonicMapperDisplay.CaptureShortcut(appInfo.PtrGfxClient, hotKeyValue, out pActionIdUnbind, out pShortcut);
 				Dispatcher.Invoke(DispatcherPriority.Normal, (Action)delegate
 				{
 					if (pShortcut != 0)
@@ -157,7 +156,7 @@ namespace PellaRen
 						switch (eHotKeyAction)
 						{
 						default:
-							throw new System.Exception($"Unmanaged ShortKey !");
+							throw new System.Exception("Unmanaged ShortKey !");
 						case ESMHotKeyAction.kShAc_ToggleDisplay:
 							appInfo.ShortKeyToggleDisplay = (uint)pShortcut;
 							break;
@@ -180,13 +179,10 @@ namespace PellaRen
 							appInfo.ShortKeyOpacityDecrease = (uint)pShortcut;
 							break;
 						}
-						ESMHotKeyAction eHotKeyAction3 = (ESMHotKeyAction)pActionIdUnbind;
-						ESMHotKeyAction eHotKeyAction4 = eHotKeyAction3;
-						ESMHotKeyAction eHotKeyAction5 = eHotKeyAction4;
-						switch (eHotKeyAction5)
+						switch ((ESMHotKeyAction)pActionIdUnbind)
 						{
 						default:
-							throw new System.Exception($"Unmanaged ShortKey !");
+							throw new System.Exception("Unmanaged ShortKey !");
 						case ESMHotKeyAction.kShAc_None:
 							break;
 						case ESMHotKeyAction.kShAc_ToggleDisplay:
@@ -273,19 +269,17 @@ namespace PellaRen
 
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
-			Binding binding = new Binding("Title");
-			binding.Source = this;
-			PART_TitleLabel.SetBinding(ContentProperty, binding);
-			Binding binding2 = new Binding("Description");
-			binding2.Source = this;
-			PART_DescriptionLabel.SetBinding(TextBlock.TextProperty, binding2);
+			Binding titleBinding = new Binding("Title");
+			titleBinding.Source = this;
+			PART_TitleLabel.SetBinding(ContentProperty, titleBinding);
+			Binding descriptionBinding = new Binding("Description");
+			descriptionBinding.Source = this;
+			PART_DescriptionLabel.SetBinding(TextBlock.TextProperty, descriptionBinding);
 			ShortKeyConverter converter = new ShortKeyConverter();
-			ESMHotKeyAction eHotKeyAction = HotKeyAction;
-			ESMHotKeyAction eHotKeyAction2 = eHotKeyAction;
-			switch (eHotKeyAction2)
+			switch (HotKeyAction)
 			{
 			default:
-				throw new System.Exception($"Unmanaged ShortKey !");
+				throw new System.Exception("Unmanaged ShortKey !");
 			case ESMHotKeyAction.kShAc_ToggleDisplay:
 				_shortcutBinding = new Binding("ShortKeyToggleDisplay");
 				_shortcutBinding.Converter = converter;
@@ -333,12 +327,10 @@ namespace PellaRen
 		private void PART_ResetButton_Click(object sender, RoutedEventArgs e)
 		{
 			ApplicationInfo applicationInfo = new ApplicationInfo(NSControlStore._nsCtrl);
-			ESMHotKeyAction eHotKeyAction = HotKeyAction;
-			ESMHotKeyAction eHotKeyAction2 = eHotKeyAction;
-			switch (eHotKeyAction2)
+			switch (HotKeyAction)
 			{
 			default:
-				throw new System.Exception($"Unmanaged ShortKey !");
+				throw new System.Exception("Unmanaged ShortKey !");
 			case ESMHotKeyAction.kShAc_ToggleDisplay:
 				_appInfo.ShortKeyToggleDisplay = applicationInfo.ShortKeyToggleDisplay;
 				break;
@@ -374,8 +366,8 @@ namespace PellaRen
 
 		private static void ApplicationInfoPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			Hotkey obj = (Hotkey)d;
-			obj.IsEnabled = e.NewValue != null;
+			Hotkey hotkey = (Hotkey)d;
+			hotkey.IsEnabled = e.NewValue != null;
 		}
 	}
 }
