@@ -1,6 +1,5 @@
 using NahimicTools.Helpers;
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Input;
@@ -17,7 +16,7 @@ namespace PellaRen
 	{
 		private bool _isDragging;
 
-		private nint _pGfxClient2;
+		private IntPtr _pPreviewGfxClient;
 
 		private WriteableBitmap _smDisplayImage;
 
@@ -62,12 +61,12 @@ namespace PellaRen
 			if (_isDragging)
 			{
 				Point position = Mouse.GetPosition(FakeScreenImage);
-				double val = Math.Min(position.X, FakeScreenImage.ActualWidth);
-				val = Math.Max(val, 0.0);
-				double val2 = Math.Min(position.Y, FakeScreenImage.ActualHeight);
-				val2 = Math.Max(val2, 0.0);
-				_position.XRatio = (float)(val / FakeScreenImage.ActualWidth);
-				_position.YRatio = (float)(val2 / FakeScreenImage.ActualHeight);
+				double x = Math.Min(position.X, FakeScreenImage.ActualWidth);
+				x = Math.Max(x, 0.0);
+				double y = Math.Min(position.Y, FakeScreenImage.ActualHeight);
+				y = Math.Max(y, 0.0);
+				_position.XRatio = (float)(x / FakeScreenImage.ActualWidth);
+				_position.YRatio = (float)(y / FakeScreenImage.ActualHeight);
 				_appInfo.SonicMapperPosition = _position;
 			}
 		}
@@ -111,40 +110,33 @@ namespace PellaRen
 
 		private void Initialize()
 		{
-			_pGfxClient2 = SonicMapperDisplay.Init(bFitToClient: false);
-			int num = (int)FakeScreenImage.Height;
-			int num2 = (int)FakeScreenImage.Width;
-			int num3 = num2 * 4;
-			int num4 = num * num3;
+			_pPreviewGfxClient = SonicMapperDisplay.Init(bFitToClient: false);
+			int iHeight = (int)FakeScreenImage.Height;
+			int iWidth = (int)FakeScreenImage.Width;
+			int iStride = iWidth * 4;
+			int iBufferSize = iHeight * iStride;
 			HwndSource hwndSource = (HwndSource)PresentationSource.FromVisual(FakeScreenImage);
-			HwndSource hwndSource2 = (HwndSource)PresentationSource.FromVisual(FakeScreenBorder);
-			SonicMapperDisplay.SetTarget(_pGfxClient2, hwndSource.Handle, IntPtr.Zero, num2, num);
+			SonicMapperDisplay.SetTarget(_pPreviewGfxClient, hwndSource.Handle, IntPtr.Zero, iWidth, iHeight);
 			try
 			{
 				BitmapImage bitmapImage = new BitmapImage();
 				bitmapImage.BeginInit();
 				bitmapImage.UriSource = new Uri("pack://application:,,,/Resources/Images/game_preview.png");
-				bitmapImage.DecodePixelWidth = num2;
-				bitmapImage.DecodePixelHeight = num;
+				bitmapImage.DecodePixelWidth = iWidth;
+				bitmapImage.DecodePixelHeight = iHeight;
 				bitmapImage.EndInit();
-				byte[] array = new byte[num4];
-				int num5 = Marshal.SizeOf(array[0]) * array.Length;
-				IntPtr intPtr = Marshal.AllocHGlobal(num5);
-				bitmapImage.CopyPixels(array, num3, 0);
-				Marshal.Copy(array, 0, intPtr, num5);
-				SonicMapperDisplay.SetBackground(_pGfxClient2, intPtr, num2, num);
-				Marshal.FreeHGlobal(intPtr);
+				byte[] pixels = new byte[iBufferSize];
+				IntPtr pImageData = Marshal.AllocHGlobal(iBufferSize);
+				bitmapImage.CopyPixels(pixels, iStride, 0);
+				Marshal.Copy(pixels, 0, pImageData, iBufferSize);
+				SonicMapperDisplay.SetBackground(_pPreviewGfxClient, pImageData, iWidth, iHeight);
+				Marshal.FreeHGlobal(pImageData);
 			}
 			catch (Exception)
 			{
 			}
-			SonicMapperDisplay.Start(_pGfxClient2);
-			new BitmapPalette(new List<System.Windows.Media.Color> {
-				System.Windows.Media.Colors.Red,
-				System.Windows.Media.Colors.Blue,
-				System.Windows.Media.Colors.Green
-			});
-			_smDisplayImage = new WriteableBitmap(num2, num, 96.0, 96.0, PixelFormats.Bgra32, null);
+			SonicMapperDisplay.Start(_pPreviewGfxClient);
+			_smDisplayImage = new WriteableBitmap(iWidth, iHeight, 96.0, 96.0, PixelFormats.Bgra32, null);
 			FakeScreenImage.Source = _smDisplayImage;
 			FakeScreenImage.UpdateLayout();
 			FakeScreenImage.InvalidateVisual();
@@ -152,7 +144,7 @@ namespace PellaRen
 			_updateSonicMapperDisplayTimer.Tick += new EventHandler(updateSonicMapperDisplayTimer_Tick);
 			_updateSonicMapperDisplayTimer.Interval = new TimeSpan(0, 0, 0, 0, 80);
 			_updateSonicMapperDisplayTimer.Start();
-			base.Dispatcher.ShutdownStarted += Dispatcher_ShutdownStarted;
+			Dispatcher.ShutdownStarted += Dispatcher_ShutdownStarted;
 			_isInitialized = true;
 		}
 
@@ -161,9 +153,9 @@ namespace PellaRen
 			if (_isInitialized)
 			{
 				_updateSonicMapperDisplayTimer.Stop();
-				SonicMapperDisplay.Stop(_pGfxClient2);
-				SonicMapperDisplay.Uninit(_pGfxClient2);
-				base.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
+				SonicMapperDisplay.Stop(_pPreviewGfxClient);
+				SonicMapperDisplay.Uninit(_pPreviewGfxClient);
+				Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
 				_isInitialized = false;
 			}
 		}
@@ -173,17 +165,15 @@ namespace PellaRen
 			int pImageBuffSize = 0;
 			int pFrameWidth = 0;
 			int pFrameHeight = 0;
-			SonicMapperDisplay.GetCurrentImageBytes(_pGfxClient2, ref pImageBuffSize);
+			SonicMapperDisplay.GetCurrentImageBytes(_pPreviewGfxClient, ref pImageBuffSize);
 			if (pImageBuffSize <= 0)
 			{
 				return;
 			}
-			byte[] array = new byte[pImageBuffSize];
-			int num = Marshal.SizeOf(array[0]) * array.Length;
-			IntPtr intPtr = Marshal.AllocHGlobal(num);
-			SonicMapperDisplay.GetCurrentImage(_pGfxClient2, ref pFrameWidth, ref pFrameHeight, intPtr);
-			_smDisplayImage.WritePixels(new Int32Rect(0, 0, pFrameWidth, pFrameHeight), intPtr, pImageBuffSize, pFrameWidth * 4, 0, 0);
-			Marshal.FreeHGlobal(intPtr);
+			IntPtr pImageData = Marshal.AllocHGlobal(pImageBuffSize);
+			SonicMapperDisplay.GetCurrentImage(_pPreviewGfxClient, ref pFrameWidth, ref pFrameHeight, pImageData);
+			_smDisplayImage.WritePixels(new Int32Rect(0, 0, pFrameWidth, pFrameHeight), pImageData, pImageBuffSize, pFrameWidth * 4, 0, 0);
+			Marshal.FreeHGlobal(pImageData);
 			FakeScreenImage.Source = _smDisplayImage;
 		}
 
