@@ -86,7 +86,7 @@ namespace PellaRen
             {
                 pByteBlackBack[ilBase + 3/*Alpha*/] = 255;
             }
-            System.Runtime.InteropServices.Marshal.Copy(pByteBlackBack, 0, pBackgroundImageData, iBufferSize);
+            Marshal.Copy(pByteBlackBack, 0, pBackgroundImageData, iBufferSize);
 
             // Affiche un fond noir:
             SonicMapperDisplay.SetBackground(_pGfxClient, pBackgroundImageData, iWidth, iHeight);
@@ -137,7 +137,7 @@ namespace PellaRen
 
             this.Dispatcher.ShutdownStarted += new EventHandler(Dispatcher_ShutdownStarted);
 
-            this.VersionTextBlock.Text = "V2.1.34";
+            this.VersionTextBlock.Text = "V" + SR2Infos.SR2AssemblyInfos.g_sAssemblyVersion;
 
             // Previent que le son virtuel surround du profil courant fausse le radar
             INSApplication defaultApplication;
@@ -219,17 +219,15 @@ namespace PellaRen
                 return;
 
             // Recupere l'image sur le buffer de la taille requise:
-            byte[] pImgMem = new byte[ibyBuffersize];
-            int sizeOfBuffer = System.Runtime.InteropServices.Marshal.SizeOf(pImgMem[0]) * pImgMem.Length;
-            IntPtr targetPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeOfBuffer);
+            IntPtr targetPtr = Marshal.AllocHGlobal(ibyBuffersize);
 
             // Recupere l'image qui vient d'etre rendue:
             SonicMapperDisplay.GetCurrentImage(_pGfxClient, ref iWidth, ref iHeight, targetPtr);
 
             // Affiche dans la bmp rendue a l'ecran
-            _smDisplayImage.WritePixels(new Int32Rect(0, 0, iWidth, iHeight), targetPtr, ibyBuffersize, (int)(iWidth * 4)/* Bgra32 */, 0, 0);
+            _smDisplayImage.WritePixels(new Int32Rect(0, 0, iWidth, iHeight), targetPtr, ibyBuffersize, iWidth * 4/* Bgra32 */, 0, 0);
 
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(targetPtr);
+            Marshal.FreeHGlobal(targetPtr);
 
             SonicMapperDisplayImage.Source = _smDisplayImage;
         }

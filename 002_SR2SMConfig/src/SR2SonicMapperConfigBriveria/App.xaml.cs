@@ -21,11 +21,10 @@ namespace PellaRen
 
         private void App_Startup(object sender, StartupEventArgs e)
         {
-            string folderPath = tempFolderPath;
-            logFileName = folderPath + "/" + logFileName;
+            logFileName = tempFolderPath + "/" + logFileName;
             //Create working Folder
-            if (!Directory.Exists(folderPath))
-                Directory.CreateDirectory(folderPath);
+            if (!Directory.Exists(tempFolderPath))
+                Directory.CreateDirectory(tempFolderPath);
 
             //------- Language ---------
 
@@ -53,13 +52,13 @@ namespace PellaRen
             // get NS singleton object
             System.Object obj = null;
             sonicMapperNSCOM.GetNSInstance(out obj);
-            NSControlStore._nsCtrl = (INSControl)(obj);
+            NSControlStore._nsCtrl = (INSControl)obj;
 
             // COM object for profile
             SonicMapperEnhancerProfileCOM     sonicMapperEnh = new SonicMapperEnhancerProfileCOMClass();
-            sonicMapperEnh.SetNSInstance((System.Object)NSControlStore._nsCtrl);
+            sonicMapperEnh.SetNSInstance(NSControlStore._nsCtrl);
             SonicMapperApplicationProfileCOM  sonicMapperAppProf = new SonicMapperApplicationProfileCOMClass();
-            sonicMapperAppProf.SetNSInstance((System.Object)NSControlStore._nsCtrl);
+            sonicMapperAppProf.SetNSInstance(NSControlStore._nsCtrl);
             /*
              * Check if Nahimic 2 is installed
              */
@@ -67,7 +66,7 @@ namespace PellaRen
             {
                 // this code is only a simple way of checking that Nahimic 2 in installed... we need to use an Nahimic 2's COM object
                 bool bKBMode = false;
-                INSControl nsControl = NahimicSettingsControl.s_NahimicSettings as INSControl;
+                INSControl nsControl = NahimicSettingsControl.s_NahimicSettings;
                 INSStore nsStore;
                 nsControl.OpenStore(out nsStore);
 
