@@ -35,7 +35,7 @@ namespace PellaRen
 			textBlock.Margin = margin;
 			Run run1 = new Run("(C) 2013, Example Corp.");
 			Run run3 = new Run("radar.example");
-			Run run4 = new Run("Sonic Radar v2.1.34");
+			Run run4 = new Run("Sonic Radar v" + SR2Infos.SR2AssemblyInfos.g_sAssemblyVersion);
 			Run run5 = new Run("DirectX 9, DirectX 10, DirectX 11");
 			Run run6 = new Run("OpenGL");
 			Hyperlink hyperlink1 = new Hyperlink(run3);

@@ -32,7 +32,7 @@ namespace TelneBex {
         };
 
         //Variable to store path for Temp folder
-        public static string  tempFolderPath = System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\SR2" + "2.1.24").FullName;
+        public static string  tempFolderPath = System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\" + SolroRix.ProductAssembliesInfos.g_sAssemblyProduct + SolroRix.ProductAssembliesInfos.g_sAssemblyVersion).FullName;
 
 
         //Struct to associate theme to can pciSubsys

@@ -26,7 +26,7 @@ namespace TelneBex
                 }
             }
 
-            VersionTextBlock.Text = "V2.1.24";
+            VersionTextBlock.Text = "V" + SolroRix.ProductAssembliesInfos.g_sAssemblyVersion;
         }
         private void ResetButton_Click(object sender, RoutedEventArgs e)
         {

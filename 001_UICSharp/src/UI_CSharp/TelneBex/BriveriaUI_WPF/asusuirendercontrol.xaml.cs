@@ -48,7 +48,7 @@ namespace TelneBex
                 Logger.Log(ex.Message);
             }
 
-            VersionTextBlock.Text = "V2.1.24";
+            VersionTextBlock.Text = "V" + SolroRix.ProductAssembliesInfos.g_sAssemblyVersion;
         }
 
         private void AudioTestButton_Click(object sender, RoutedEventArgs e)
