@@ -127,8 +127,7 @@ namespace TelneBex
 
         private int GetIdFromName(string profileName)
         {
-            string strOnlyName = profileName;
-            switch (strOnlyName)
+            switch (profileName)
             {
                 case "Gaming.nsx": return 2;
                 case "Music.nsx": return 4;

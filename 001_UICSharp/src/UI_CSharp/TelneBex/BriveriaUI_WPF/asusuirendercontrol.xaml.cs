@@ -77,8 +77,8 @@ namespace TelneBex
 
         private void OpenCustomEQButton_Click(object sender, RoutedEventArgs e)
         {
-             MainGrid.Visibility = Visibility.Hidden;
-              CustomEQGrid.Visibility     = Visibility.Visible;
+            MainGrid.Visibility = Visibility.Hidden;
+            CustomEQGrid.Visibility = Visibility.Visible;
         }
 
         private void EQValidation_Click(object sender, RoutedEventArgs e)
