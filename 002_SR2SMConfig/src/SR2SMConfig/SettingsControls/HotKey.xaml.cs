@@ -20,7 +20,7 @@ namespace PellaRen
 
         public static readonly DependencyProperty DescriptionProperty = DependencyProperty.Register("Description", typeof(string), typeof(Hotkey));
 
-        public static readonly DependencyProperty HotkeyProperty = DependencyProperty.Register("Value", typeof(string), typeof(Hotkey));
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(string), typeof(Hotkey));
 
         public static readonly DependencyProperty ApplicationInfoProperty = DependencyProperty.Register("ApplicationInfo", typeof(ApplicationInfo), typeof(Hotkey), new UIPropertyMetadata(ApplicationInfoPropertyChanged));
 
@@ -70,11 +70,11 @@ namespace PellaRen
         {
             get
             {
-                return (string)GetValue(HotkeyProperty);
+                return (string)GetValue(ValueProperty);
             }
             set
             {
-                SetValue(HotkeyProperty, value);
+                SetValue(ValueProperty, value);
             }
         }
 
