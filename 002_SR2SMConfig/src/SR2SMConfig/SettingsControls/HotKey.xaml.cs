@@ -144,7 +144,6 @@ namespace PellaRen
 				Thread.Sleep(200);
 				Dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)delegate
 				{
-					IsCapturing = true;
 					BindingOperations.ClearBinding(PART_KeyTextBox, TextBox.TextProperty);
 					PART_KeyTextBox.Text = CapturingText;
 				});

@@ -66,7 +66,6 @@ namespace TelneBex
                                 break;
                             }
                         }
-                        reader.Close();
                     }
                 }
                 catch (Exception )
